@@ -567,27 +567,6 @@ namespace PAlpha
             
             throw new Exception("Could not find management object for the network adaptor " + pnpId);
         }
-
-        private static bool SupportsPromiscuousMode(string bindName)
-        {
-            try
-            {
-                using (NDisDriver driver = new NDisDriver(bindName))
-                {
-                    // Probes by switching promiscuous mode on and reading it back, then restores
-                    // the previous mode. Any exception counts as unsupported.
-                    bool oldMode = driver.PromiscuousMode;
-                    driver.PromiscuousMode = true;
-                    bool newMode = driver.PromiscuousMode;
-                    driver.PromiscuousMode = oldMode;
-                    return newMode;
-                }
-            }
-            catch
-            {
-                return false;
-            }
-        }
     }
 
     /// <summary>

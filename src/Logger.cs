@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 
 namespace PAlpha {
-    public delegate void LogEventHandler(Object source, LogEventArgs args);
     
     /// <summary>
     /// Summary description for Logger.
