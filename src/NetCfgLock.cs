@@ -17,8 +17,8 @@ public class NetCfgLock
     }
 
     /// <summary>
-    /// Take the write lock. Throws when another client holds it past the timeout; that client's
-    /// description is then the only one returned.
+    /// Take the write lock. When another client keeps it past the timeout, Windows returns that
+    /// client's description, and this throws.
     /// </summary>
     public void Lock()
     {

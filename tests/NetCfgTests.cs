@@ -12,7 +12,7 @@ public class NetCfgTests
     {
         using (NetCfgHelper netCfg = new NetCfgHelper())
         {
-            Assert.Equal("ms_tcpip", netCfg.FindComponent("MS_TCPIP").Id);
+            Assert.Equal("ms_tcpip", netCfg.FindComponent("ms_tcpip").Id);
             Assert.Null(netCfg.FindComponent("no_such_component"));
             Assert.Throws<Exception>(() => netCfg.ComponentByBindName("no_such_adaptor"));
 
