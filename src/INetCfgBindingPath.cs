@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Text;
 
 namespace PAlpha;
 
@@ -29,7 +28,7 @@ public interface INetCfgBindingPath
     [MethodImpl(MethodImplOptions.PreserveSig)]
     NetHResult Enable([In] int fEnable);
 
-    void GetPathToken(out StringBuilder ppszwPathToken);
+    void GetPathToken([MarshalAs(UnmanagedType.LPWStr)] out string ppszwPathToken);
     void GetOwner([MarshalAs(UnmanagedType.Interface)] out INetCfgComponent ppComponent);
     void GetDepth(out uint pcInterfaces);
     void EnumBindingInterfaces([MarshalAs(UnmanagedType.Interface)] out IEnumNetCfgBindingInterface ppenumInterface);

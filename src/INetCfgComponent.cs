@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Text;
 
 namespace PAlpha;
 
@@ -13,15 +12,15 @@ namespace PAlpha;
 [Guid("C0E8AE99-306E-11D1-AACF-00805FC1270E")]
 public interface INetCfgComponent
 {
-    void GetDisplayName(out StringBuilder ppszwDisplayName);
+    void GetDisplayName([MarshalAs(UnmanagedType.LPWStr)] out string ppszwDisplayName);
     void SetDisplayName([In] string pszwDisplayName);
-    void GetHelpText(out StringBuilder pszwHelpText);
-    void GetId(out StringBuilder ppszwId);
+    void GetHelpText([MarshalAs(UnmanagedType.LPWStr)] out string pszwHelpText);
+    void GetId([MarshalAs(UnmanagedType.LPWStr)] out string ppszwId);
     void GetCharacteristics(out uint pdwCharacteristics);
     void GetInstanceGuid(out Guid pGuid);
-    void GetPnpDevNodeId(out StringBuilder ppszwDevNodeId);
+    void GetPnpDevNodeId([MarshalAs(UnmanagedType.LPWStr)] out string ppszwDevNodeId);
     void GetClassGuid(out Guid pGuid);
-    void GetBindName(out StringBuilder ppszwBindName);
+    void GetBindName([MarshalAs(UnmanagedType.LPWStr)] out string ppszwBindName);
     void GetDeviceStatus(out ulong pulStatus);
     void OpenParamKey(out nint phkey);
     /// <summary>

@@ -17,9 +17,15 @@ public interface INetCfgComponentBindings
     /// dwFlags takes SUPPORTS_BINDING_INTERFACE_FLAGS values, choosing the upper or lower edge to
     /// test.
     /// </summary>
-    void SupportsBindingInterface([In] uint dwFlags, [In] string pszwInterfaceName);
-    void IsBoundTo([In] INetCfgComponent pnccItem);
-    void IsBindableTo([In] INetCfgComponent pnccItem);
+    [MethodImpl(MethodImplOptions.PreserveSig)]
+    NetHResult SupportsBindingInterface([In] uint dwFlags, [In] string pszwInterfaceName);
+    /// <summary>
+    /// S_OK answers yes and S_FALSE no; PreserveSig keeps them apart.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.PreserveSig)]
+    NetHResult IsBoundTo([In] INetCfgComponent pnccItem);
+    [MethodImpl(MethodImplOptions.PreserveSig)]
+    NetHResult IsBindableTo([In] INetCfgComponent pnccItem);
     void EnumBindingPaths([In] uint dwFlags, [MarshalAs(UnmanagedType.Interface)] out IEnumNetCfgBindingPath ppIEnum);
     void MoveBefore([In] INetCfgBindingPath pncbItemSrc, [In] INetCfgBindingPath pncbItemDest);
     void MoveAfter([In] INetCfgBindingPath pncbItemSrc, [In] INetCfgBindingPath pncbItemDest);

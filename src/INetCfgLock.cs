@@ -1,5 +1,5 @@
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Text;
 
 namespace PAlpha;
 
@@ -10,8 +10,14 @@ public interface INetCfgLock
 {
     /// <summary>
     /// cmsTimeout is in milliseconds. Every acquired lock must be released with ReleaseWriteLock.
+    /// S_FALSE, kept by PreserveSig, means the timeout passed and the holder is described.
     /// </summary>
-    void AcquireWriteLock([In] uint cmsTimeout, [In] string pszwClientDescription, out StringBuilder ppszwClientDescription);
+    [MethodImpl(MethodImplOptions.PreserveSig)]
+    NetHResult AcquireWriteLock([In] uint cmsTimeout, [In] string pszwClientDescription, [MarshalAs(UnmanagedType.LPWStr)] out string ppszwClientDescription);
     void ReleaseWriteLock();
-    void IsWriteLocked(out string ppszwClientDescription);
+    /// <summary>
+    /// S_OK with the holder described when locked, S_FALSE when not.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.PreserveSig)]
+    NetHResult IsWriteLocked([MarshalAs(UnmanagedType.LPWStr)] out string ppszwClientDescription);
 }

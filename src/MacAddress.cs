@@ -11,10 +11,10 @@ namespace PAlpha
 
         #region Regular Expression to parse MacAddress strings
         /// <summary>
-        /// Not anchored and case-insensitive: the pattern may match anywhere in the string, and '-'
+        /// Anchored at the start and case-insensitive: the address must begin the string, and '-'
         /// and ':' may be mixed.
         /// </summary>
-        static Regex theRegex = new Regex("[A-F0-9][A-F0-9][-:]"
+        static Regex theRegex = new Regex("^[A-F0-9][A-F0-9][-:]"
                                      + "[A-F0-9][A-F0-9][-:]"
                                      + "[A-F0-9][A-F0-9][-:]"
                                      + "[A-F0-9][A-F0-9][-:]"

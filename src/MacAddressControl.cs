@@ -49,9 +49,9 @@ namespace PAlpha
             }
             set
             {
-                // Starts from the current address, so every field must already parse; the setter
-                // then rewrites all six fields.
-                MacAddress address = this.Value;
+                // Every field is rewritten from the parsed address, so the current fields need not
+                // parse.
+                MacAddress address = new MacAddress();
                 address.Text = value;
                 this.Value = address;
             }

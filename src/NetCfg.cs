@@ -38,7 +38,16 @@ namespace PAlpha
             theLock = GetLock();
             if (doLock)
                 Lock();
-            Initialize();
+            // A failed Initialize leaves no object to dispose, so the lock is released here.
+            try
+            {
+                Initialize();
+            }
+            catch
+            {
+                Unlock();
+                throw;
+            }
         }
 
         void IDisposable.Dispose()

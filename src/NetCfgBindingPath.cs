@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Windows.Forms;
 
 namespace PAlpha;
@@ -19,7 +18,7 @@ public class NetCfgBindingPath
 
     public string PathToken
     {
-        get { StringBuilder token; theWrapped.GetPathToken(out token); return token.ToString(); }
+        get { string token; theWrapped.GetPathToken(out token); return token; }
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Text;
 
 namespace PAlpha;
 
@@ -32,22 +31,22 @@ public class NetCfgComponent : IDisposable
 
     public string DisplayName
     {
-        get { StringBuilder text; theWrapped.GetDisplayName(out text); return text.ToString(); }
+        get { string text; theWrapped.GetDisplayName(out text); return text; }
     }
 
     public string Id
     {
-        get { StringBuilder text; theWrapped.GetId(out text); return text.ToString(); }
+        get { string text; theWrapped.GetId(out text); return text; }
     }
 
     public string BindName
     {
-        get { StringBuilder text; theWrapped.GetBindName(out text); return text.ToString(); }
+        get { string text; theWrapped.GetBindName(out text); return text; }
     }
 
     public string PnpDevNodeId
     {
-        get { StringBuilder text; theWrapped.GetPnpDevNodeId(out text); return text.ToString(); }
+        get { string text; theWrapped.GetPnpDevNodeId(out text); return text; }
     }
 
     public Guid ClassGuid

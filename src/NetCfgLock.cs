@@ -1,5 +1,5 @@
 using System;
-using System.Text;
+using System.Runtime.InteropServices;
 
 namespace PAlpha;
 
@@ -22,10 +22,12 @@ public class NetCfgLock
     /// </summary>
     public void Lock()
     {
-        StringBuilder holder;
-        theWrapped.AcquireWriteLock(LockTimeout, "PAlpha", out holder);
-        if (holder != null)
+        string holder;
+        NetHResult result = theWrapped.AcquireWriteLock(LockTimeout, "PAlpha", out holder);
+        if (result == NetHResult.S_FALSE)
             throw new Exception("The network configuration is locked by " + holder);
+        if (result != NetHResult.S_OK)
+            Marshal.ThrowExceptionForHR((int)result);
     }
 
     public void Unlock()

@@ -50,7 +50,7 @@ public enum SPDRP : int
     CHARACTERISTICS = 27,  // Device Characteristics (R/W)
 
     ADDRESS = 28,  // Device Address (R)
-    UI_NUMBER_DESC_FORMAT = 30,
+    UI_NUMBER_DESC_FORMAT = 29,
 
     MAXIMUM_PROPERTY = 31,  // Upper bound on ordinals
 }

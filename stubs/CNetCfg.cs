@@ -100,10 +100,11 @@ public class CNetCfg : INetCfg, INetCfgLock
     #endregion
 
     #region INetCfgLock
-    public void AcquireWriteLock(uint cmsTimeout, string pszwClientDescription, out StringBuilder ppszwClientDescription)
+    public NetHResult AcquireWriteLock(uint cmsTimeout, string pszwClientDescription, out string ppszwClientDescription)
     {
         isLocked = true;
         ppszwClientDescription = null;
+        return NetHResult.S_OK;
     }
 
     public void ReleaseWriteLock()
@@ -111,7 +112,7 @@ public class CNetCfg : INetCfg, INetCfgLock
         isLocked = false;
     }
 
-    public void IsWriteLocked(out string ppszwClientDescription)
+    public NetHResult IsWriteLocked(out string ppszwClientDescription)
     {
         throw new NotImplementedException();
     }
@@ -136,24 +137,24 @@ public class CNetCfg : INetCfg, INetCfgLock
             theParamKeyPath = paramKeyPath;
         }
 
-        public void GetDisplayName(out StringBuilder ppszwDisplayName) { ppszwDisplayName = new StringBuilder(theDisplayName); }
+        public void GetDisplayName(out string ppszwDisplayName) { ppszwDisplayName = theDisplayName; }
         public void SetDisplayName(string pszwDisplayName) { throw new NotImplementedException(); }
-        public void GetHelpText(out StringBuilder pszwHelpText) { throw new NotImplementedException(); }
-        public void GetId(out StringBuilder ppszwId) { ppszwId = new StringBuilder(theId); }
+        public void GetHelpText(out string pszwHelpText) { throw new NotImplementedException(); }
+        public void GetId(out string ppszwId) { ppszwId = theId; }
         public void GetCharacteristics(out uint pdwCharacteristics) { throw new NotImplementedException(); }
         public void GetInstanceGuid(out Guid pGuid) { throw new NotImplementedException(); }
-        public void GetPnpDevNodeId(out StringBuilder ppszwDevNodeId) { ppszwDevNodeId = new StringBuilder(thePnpDevNodeId); }
+        public void GetPnpDevNodeId(out string ppszwDevNodeId) { ppszwDevNodeId = thePnpDevNodeId; }
         public void GetClassGuid(out Guid pGuid) { pGuid = theClassGuid; }
-        public void GetBindName(out StringBuilder ppszwBindName) { ppszwBindName = new StringBuilder(theBindName); }
+        public void GetBindName(out string ppszwBindName) { ppszwBindName = theBindName; }
         public void GetDeviceStatus(out ulong pulStatus) { throw new NotImplementedException(); }
         public void OpenParamKey(out nint phkey) { phkey = StandInAdaptor.OpenKey(theParamKeyPath); }
         public void RaisePropertyUi(nint hwndParent, uint dwFlags, object punkContext) { throw new NotImplementedException(); }
 
         public void BindTo(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
         public void UnbindFrom(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
-        public void SupportsBindingInterface(uint dwFlags, string pszwInterfaceName) { throw new NotImplementedException(); }
-        public void IsBoundTo(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
-        public void IsBindableTo(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
+        public NetHResult SupportsBindingInterface(uint dwFlags, string pszwInterfaceName) { throw new NotImplementedException(); }
+        public NetHResult IsBoundTo(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
+        public NetHResult IsBindableTo(INetCfgComponent pnccItem) { throw new NotImplementedException(); }
         public void MoveBefore(INetCfgBindingPath pncbItemSrc, INetCfgBindingPath pncbItemDest) { throw new NotImplementedException(); }
         public void MoveAfter(INetCfgBindingPath pncbItemSrc, INetCfgBindingPath pncbItemDest) { throw new NotImplementedException(); }
 
@@ -203,7 +204,7 @@ public class CNetCfg : INetCfg, INetCfgLock
 
         public NetHResult IsSamePathAs(INetCfgBindingPath pPath) { throw new NotImplementedException(); }
         public NetHResult IsSubPathOf(INetCfgBindingPath pPath) { throw new NotImplementedException(); }
-        public void GetPathToken(out StringBuilder ppszwPathToken) { ppszwPathToken = new StringBuilder(theToken); }
+        public void GetPathToken(out string ppszwPathToken) { ppszwPathToken = theToken; }
         public void GetOwner(out INetCfgComponent ppComponent) { ppComponent = theOwner; }
         public void GetDepth(out uint pcInterfaces) { pcInterfaces = 1; }
         public void EnumBindingInterfaces(out IEnumNetCfgBindingInterface ppenumInterface) { throw new NotImplementedException(); }

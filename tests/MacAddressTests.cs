@@ -24,6 +24,8 @@ public class MacAddressTests
         control.Value = new MacAddress(0x08, 0x00, 0x2B, 0x0A, 0x34, 0xFF);
         Assert.Equal("08-00-2B-0A-34-FF", control.Text);
 
+        // A field the user has cleared is rewritten too.
+        control.Controls[0].Text = "";
         control.Text = "08:00:2b:12:34:56";
         Assert.Equal(MacAddress.Parse("08-00-2B-12-34-56"), control.Value);
     }
