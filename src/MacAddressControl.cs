@@ -51,9 +51,7 @@ namespace PAlpha
             {
                 // Every field is rewritten from the parsed address, so the current fields need not
                 // parse.
-                MacAddress address = new MacAddress();
-                address.Text = value;
-                this.Value = address;
+                this.Value = MacAddress.Parse(value);
             }
         }
 

@@ -3,7 +3,6 @@
 // each of them: TCP/IP and the packet driver.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace PAlpha;
 
